@@ -1,4 +1,3 @@
-using DoozyUI;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
