@@ -15,6 +15,7 @@ namespace LostPhone
 
         public GameObject bubbleEnabledContainer;
         public GameObject bubbleDisabledContainer;
+        public GameObjectPool historyPool;
 
         private bool locationEnabled;
         private bool wifiConnected;
@@ -28,6 +29,9 @@ namespace LostPhone
             locationEnabled = LocationManager.Instance.Connected;
             wifiConnected = WifiManager.Instance.Connected;
             RefreshView();
+            var history = CSVImporter.Instance.ParseFile<CSVICE>("ice", l => new CSVICE(l));
+            for (int i = 0; i < history.Count; i++)
+                historyPool.Spawn().GetComponent<ICEEntry>().Show(history[i], i);
         }
 
         private void RefreshView()
