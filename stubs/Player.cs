@@ -262,6 +262,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// One line per visible object holding a text ("name: text") or a sprite ("name: [sprite]").
+		/// Objects under a transparent CanvasGroup, and transparent graphics, are not visible.
 		/// </summary>
 		public static string Screen()
 		{
@@ -274,11 +275,11 @@ namespace UnityEngine
 				}
 				TMPro.TextMeshProUGUI text = g.GetComponent<TMPro.TextMeshProUGUI>();
 				Image image = g.GetComponent<Image>();
-				if (text != null && !string.IsNullOrEmpty(text.text))
+				if (text != null && !string.IsNullOrEmpty(text.text) && text.color.a > 0f)
 				{
 					lines.Add(g.name + ": " + text.text);
 				}
-				else if (image != null && image.sprite != null)
+				else if (image != null && image.sprite != null && image.color.a > 0f)
 				{
 					lines.Add(g.name + ": [" + image.sprite.name + "]");
 				}
@@ -300,13 +301,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Reads typed commands until the input ends or the game quits; each is followed by half a
-		/// second of frames.
+		/// Runs half a second of frames, then reads typed commands until the input ends or the game
+		/// quits; each is followed by half a second of frames.
 		/// </summary>
 		public static void Run(TextReader input, TextWriter writer)
 		{
 			output = writer;
 			writer.WriteLine("commands: click NAME [N], key KEYCODE, drag NAME VALUE, swipe NAME PAGE, wait SECONDS, show");
+			Wait(0.5f);
 			string line;
 			while (!quitRequested && (line = input.ReadLine()) != null)
 			{
