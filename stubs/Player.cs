@@ -121,15 +121,19 @@ namespace UnityEngine
 			return found;
 		}
 
+		/// <summary>
+		/// The object, then its children depth first; without includeInactive, the children that
+		/// are inactive are left out, with theirs.
+		/// </summary>
 		internal static IEnumerable<GameObject> Hierarchy(GameObject go, bool includeInactive)
 		{
-			if (!includeInactive && !go.activeInHierarchy)
-			{
-				yield break;
-			}
 			yield return go;
 			foreach (Transform child in go.transform.children.ToList())
 			{
+				if (!includeInactive && !child.gameObject.activeSelf)
+				{
+					continue;
+				}
 				foreach (GameObject g in Hierarchy(child.gameObject, includeInactive))
 				{
 					yield return g;
@@ -139,7 +143,7 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> AllObjects(bool includeInactive)
 		{
-			return roots.ToList().SelectMany(r => Hierarchy(r, includeInactive));
+			return roots.ToList().Where(r => includeInactive || r.activeSelf).SelectMany(r => Hierarchy(r, includeInactive));
 		}
 
 		internal static void Schedule(MonoBehaviour target, string method, float delay, float repeatRate)
