@@ -56,6 +56,7 @@ namespace LostPhone
 		// Use this for initialization
 		void Start ()
 		{
+			slider.onSeek.AddListener(Seek);
 		}
 
 		/// <summary>
@@ -127,8 +128,8 @@ namespace LostPhone
 		// Update is called once per frame
 		void Update ()
 		{
-			// The countdown is held while the slider is being dragged; on reaching zero it only
-			// restarts at defaultDelay and never changes page.
+			// The countdown is held while the slider is being dragged; on reaching zero it restarts
+			// and the next page shows.
 			if (!slider.seeking)
 			{
 				currentTimeout -= Time.deltaTime;
@@ -136,6 +137,7 @@ namespace LostPhone
 			if (currentTimeout <= 0)
 			{
 				currentTimeout = defaultDelay;
+				NextPage();
 			}
 		}
 

@@ -29,10 +29,15 @@ namespace LostPhone
 
         public void UpdateDateTime(DateTime date)
         {
-            // timeData must start with "hours:minutes" in 24-hour form; anything after a space is
-            // ignored, so "08:48 PM" gives 8:48, not 20:48.
+            // timeData is "hours:minutes" in 24-hour form, or in 12-hour form followed by AM or PM,
+            // so "08:48 PM" gives 20:48 and "12:05 AM" gives 00:05.
             string[] splitTime = timeData.Split(new char[] { ':', ' ' });
-            dateTime = new DateTime(date.Year, date.Month, date.Day, int.Parse(splitTime[0]), int.Parse(splitTime[1]), 0);
+            int hours = int.Parse(splitTime[0]);
+            if (splitTime.Length > 2)
+            {
+                hours = hours % 12 + (splitTime[2].ToUpper() == "PM" ? 12 : 0);
+            }
+            dateTime = new DateTime(date.Year, date.Month, date.Day, hours, int.Parse(splitTime[1]), 0);
             // Keeps the time from timeData but moves the day, e.g. -1 shows the previous day at
             // that time.
             dateTime = dateTime.AddDays(dayOffset);

@@ -253,11 +253,12 @@ namespace LostPhone
 				previousApp = stack[stack.Count - 2];
 			}
 			
-			// The nav bar stays locked; it is unlocked outside these files.
+			// The nav bar stays locked until the app's resume completes.
 			NavBarLock(true);
 			app.ResumeApp(openOnTop, () =>
 			{
 				// On app resume complete
+				NavBarLock(false);
 				if (previousApp != null)
 				{
 					previousApp.PauseApp(false);

@@ -177,8 +177,8 @@ namespace LostPhone
 				entryGo.GetComponent<Image>().sprite = entry.thumbnail;
 				// Copied into a local so each listener keeps its own entry.
 				CSVGalleryPicture galleryEntry = entry;
-				// Adds a listener without removing earlier ones, so a pooled thumbnail reused
-				// across rebuilds can call OnSelectEntry more than once.
+				// A pooled thumbnail keeps its listeners, so old ones are removed first.
+				entryGo.GetComponent<Button>().onClick.RemoveAllListeners();
 				entryGo.GetComponent<Button>().onClick.AddListener(() => { OnSelectEntry(galleryEntry); });
 				entryGo.transform.SetAsLastSibling();
 			}
