@@ -61,6 +61,9 @@ namespace LostPhone.Example
 			MessengerApp messenger = App<MessengerApp>(appContainer, "messenger", "icon_messenger");
 			MessagesApp messages = App<MessagesApp>(appContainer, "messagesfull", "icon_messages");
 
+			// The list apps show the nav bar's gradient over their content.
+			music.enableNavBarGradient = notes.enableNavBarGradient = gallery.enableNavBarGradient = job.enableNavBarGradient = messenger.enableNavBarGradient = true;
+
 			BuildHome(home, jobLogin);
 			BuildSettings(settings, audioSettings, networkSettings, sound);
 			BuildMusic(music, sound, appContainer);
