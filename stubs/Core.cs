@@ -33,12 +33,8 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x;
-		public float y;
 		public float width;
 		public float height;
-
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
 	public struct Color
@@ -82,7 +78,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Backspace, Return, Escape, Space,
+		Backspace, Return, Escape, Space,
 		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
 		KeypadEnter
@@ -134,7 +130,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight }
+	public enum TextAnchor { UpperLeft, UpperRight }
 
 	public static class Random
 	{

@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-		public override string ToString() { return name; }
-
 		/// <summary>
 		/// Clones the original's object tree under parent; see Cloner.
 		/// </summary>
@@ -168,7 +166,7 @@ namespace UnityEngine
 		[SerializeField] private Vector3 m_LocalPosition;
 		[SerializeField] private Vector3 m_LocalScale = new Vector3(1, 1, 1);
 
-		public Transform parent { get { return m_Parent; } set { SetParent(value); } }
+		public Transform parent { get { return m_Parent; } }
 		public int childCount { get { return children.Count; } }
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
@@ -226,7 +224,7 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
+		public enum Axis { Vertical }
 
 		public Vector2 anchorMin;
 		public Vector2 anchorMax = Vector2.one;
@@ -239,18 +237,11 @@ namespace UnityEngine
 		/// </summary>
 		public Vector2 sizeDelta;
 
-		public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
+		public Rect rect { get { return new Rect { width = sizeDelta.x, height = sizeDelta.y }; } }
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
-			if (axis == Axis.Horizontal)
-			{
-				sizeDelta.x = size;
-			}
-			else
-			{
-				sizeDelta.y = size;
-			}
+			sizeDelta.y = size;
 		}
 	}
 

@@ -17,13 +17,12 @@ namespace DG.Tweening
 
 	public delegate void TweenCallback();
 
-	public enum LoopType { Restart, Yoyo }
+	public enum LoopType { Yoyo }
 
 	public abstract class Tween
 	{
 		internal TweenCallback onComplete;
 		internal int loops = 1;
-		internal LoopType loopType;
 		internal bool killed;
 
 		/// <summary>
@@ -74,17 +73,11 @@ namespace DG.Tweening
 			}
 			if (loops == -1 || --loops > 0)
 			{
+				// Yoyo: the next loop goes back the other way.
 				elapsed = 0f;
-				if (loopType == LoopType.Yoyo)
-				{
-					float end = from;
-					from = to;
-					to = end;
-				}
-				else
-				{
-					setter(from);
-				}
+				float end = from;
+				from = to;
+				to = end;
 				return false;
 			}
 			return true;
@@ -183,7 +176,6 @@ namespace DG.Tweening
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
 		{
 			t.loops = loops;
-			t.loopType = loopType;
 			return t;
 		}
 
