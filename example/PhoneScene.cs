@@ -498,7 +498,7 @@ namespace LostPhone.Example
 			tabs.tabs = new TabWidget.Tab[names.Length];
 			for (int i = 0; i < names.Length; i++)
 			{
-				Button button = Btn(char.ToUpper(names[i][0]) + names[i].Substring(1) + "Tab" + "Button", tabs.gameObject, names[i]);
+				Button button = Btn(char.ToUpper(names[i][0]) + names[i].Substring(1) + "TabButton", tabs.gameObject, names[i]);
 				tabs.tabs[i] = new TabWidget.Tab
 				{
 					name = names[i],

@@ -23,7 +23,6 @@ namespace LostPhone
 			englishButton.onClick.AddListener(() => SetLocale("En"));
 			frenchButton.onClick.AddListener(() => SetLocale("Fr"));
 			eraseButton.onClick.AddListener(AskEraseData);
-			LocalizationManager.Instance.RegisterApp(this);
 		}
 
 		public override void OnResume()
@@ -38,7 +37,6 @@ namespace LostPhone
 			syncText.text = LocalizationManager.Instance.GetText("settings-sync-count").Replace("$COUNT", count.ToString());
 			syncButton.gameObject.SetActive(count > 0);
 			languageText.text = LocalizationManager.Instance.GetText("settings-language");
-			isDirty = false;
 		}
 
 		private List<SyncableApp> GetSyncableApps()
