@@ -258,7 +258,7 @@ namespace UnityEngine
 			bool wasLoading = Player.loading;
 			Player.loading = true;
 			GameObject clone = CloneTree(source, parent, map);
-			foreach (KeyValuePair<Object, Object> pair in map.ToList())
+			foreach (KeyValuePair<Object, Object> pair in map)
 			{
 				CopyFields(pair.Key, pair.Value, map);
 			}

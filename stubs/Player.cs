@@ -221,9 +221,17 @@ namespace UnityEngine
 			Frame();
 		}
 
+		/// <summary>
+		/// The n-th component T on an object of that name that is active in hierarchy, or null.
+		/// </summary>
+		private static T OnScreen<T>(string name, int n = 1) where T : class
+		{
+			return AllObjects(false).Where(g => g.name == name).SelectMany(g => g.GetComponents<T>()).Skip(n - 1).FirstOrDefault();
+		}
+
 		private static T Named<T>(string name, int n = 1) where T : class
 		{
-			T found = AllObjects(false).Where(g => g.name == name).SelectMany(g => g.GetComponents<T>()).Skip(n - 1).FirstOrDefault();
+			T found = OnScreen<T>(name, n);
 			if (found == null)
 			{
 				throw new ArgumentException("no " + typeof(T).Name + " named " + name + " on the screen");
@@ -241,7 +249,7 @@ namespace UnityEngine
 
 		public static void Drag(string name, float value)
 		{
-			Slider slider = AllObjects(false).Where(g => g.name == name).Select(g => g.GetComponent<Slider>()).FirstOrDefault(s => s != null);
+			Slider slider = OnScreen<Slider>(name);
 			if (slider != null)
 			{
 				slider.OnPointerDown(new EventSystems.PointerEventData());
