@@ -15,5 +15,13 @@ namespace LostPhone
 				return "hidden";
 			}
 		}
+
+		/// <summary>
+		/// Back on the home screen leaves it as it is.
+		/// </summary>
+		public override bool Back()
+		{
+			return true;
+		}
 	}
 }

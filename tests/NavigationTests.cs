@@ -45,6 +45,11 @@ namespace LostPhone.Tests
 			Tap("HomeButton");
 			Assert.Equal("home", Current);
 			Hides("NoteTitle");
+			Tap("SettingsIcon");
+			Tap("AudioSettingsButton");
+			Tap("HomeButton");
+			Tap("BackButton");
+			Assert.Equal("home", Current);
 		}
 
 		[Fact]
