@@ -37,13 +37,29 @@ namespace LostPhone
 				contact.messages.Add(new CSVMessengerMessage(line));
 			}
 
+			LocalizationManager.Instance.RegisterApp(this);
+			RefreshList();
+			CloseConversation();
+		}
+
+		private void RefreshList()
+		{
+			contactsPool.UnspawnAll();
 			for (int i = 0; i < contacts.Count; i++)
 			{
 				GameObject entryGo = contactsPool.Spawn();
 				entryGo.GetComponent<MessengerListEntry>().Show(contacts[i], i);
 				entryGo.transform.SetAsLastSibling();
 			}
-			CloseConversation();
+			isDirty = false;
+		}
+
+		public override void OnResume()
+		{
+			if (isDirty)
+			{
+				RefreshList();
+			}
 		}
 
 		public void OpenConversation(CSVMessengerContact contact)

@@ -25,6 +25,17 @@ namespace LostPhone.Tests
 		}
 
 		[Fact]
+		public void MessengerRowsFollowTheLanguage()
+		{
+			Start();
+			Tap("MessengerIcon");
+			Open("SettingsIcon");
+			Tap("FrenchButton");
+			Open("MessengerIcon");
+			Shows("EntryMessage: Moi: Bien sûr, jeudi ?", "EntryDate: 2 juin 2017");
+		}
+
+		[Fact]
 		public void MessengerRowsAlternateColours()
 		{
 			Start();
