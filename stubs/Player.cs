@@ -15,6 +15,7 @@ namespace UnityEngine
 	public static class Player
 	{
 		public const float frameTime = 1f / 30f;
+		private const int dragSteps = 4;
 		public static TextWriter output = Console.Out;
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -257,9 +258,15 @@ namespace UnityEngine
 				slider.OnPointerUp(new EventSystems.PointerEventData());
 				return;
 			}
+			// A finger moves a scroll view over several frames.
 			ScrollRect scrollRect = Named<ScrollRect>(name);
 			scrollRect.onBeginDrag.Invoke();
-			scrollRect.verticalNormalizedPosition = value;
+			float from = scrollRect.verticalNormalizedPosition;
+			for (int step = 1; step <= dragSteps; step++)
+			{
+				scrollRect.verticalNormalizedPosition = from + (value - from) * step / dragSteps;
+				Frame();
+			}
 		}
 
 		public static void Swipe(string name, int page)

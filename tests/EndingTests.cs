@@ -81,7 +81,7 @@ namespace LostPhone.Tests
 			Tap("Ending1Button");
 			ScrollRect credits = Find<ScrollRect>("Credits");
 			Player.Drag("Credits", 0.5f);
-			Player.Wait(1.9f);
+			Player.Wait(1.8f);
 			Assert.Equal(0.5f, credits.verticalNormalizedPosition);
 			Player.Wait(1f);
 			float afterOneSecondOfRamp = credits.verticalNormalizedPosition;
