@@ -38,14 +38,6 @@ namespace LostPhone
                 InitData();
             }
 
-            if (ES2.Exists("save?tag=NotesRecoveryEnabled"))
-            {
-                recoveryEnabled = ES2.Load<bool>("save?tag=NotesRecoveryEnabled");
-            }
-            else
-            {
-                recoveryEnabled = false;
-            }
             LocalizationManager.Instance.RegisterApp(this);
             CloseNote();
             RefreshList();
@@ -86,6 +78,14 @@ namespace LostPhone
             // Sorted after merging so the list shows newest first.
             notes.Sort(CSVNote.SortByDateDescending);
 
+            if (ES2.Exists("save?tag=NotesRecoveryEnabled"))
+            {
+                recoveryEnabled = ES2.Load<bool>("save?tag=NotesRecoveryEnabled");
+            }
+            else
+            {
+                recoveryEnabled = false;
+            }
             inited = true;
         }
 
@@ -235,15 +235,15 @@ namespace LostPhone
         }
         public override int GetSyncableElementsCount()
         {
+            if (!inited)
+            {
+                InitData();
+            }
+
             // After recovery is on there is nothing left to sync, so it reports 0.
             if (recoveryEnabled)
             {
                 return 0;
-            }
-
-            if (!inited)
-            {
-                InitData();
             }
 
             return notes.FindAll(n => n.recovery).Count;

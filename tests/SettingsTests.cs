@@ -117,6 +117,10 @@ namespace LostPhone.Tests
 			Hides("SyncButton");
 			Assert.True(ES2.Load<bool>("save?tag=NotesRecoveryEnabled"));
 			Assert.False(ES2.Exists("achievements?tag=cloud_restore"));
+			Start();
+			Tap("SettingsIcon");
+			Shows("SyncText: 0 elements to sync");
+			Hides("SyncButton");
 		}
 
 		[Fact]
