@@ -59,6 +59,7 @@ namespace LostPhone
 			if (isDirty)
 			{
 				RefreshList();
+				CloseConversation();
 			}
 		}
 

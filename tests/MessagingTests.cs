@@ -29,6 +29,7 @@ namespace LostPhone.Tests
 		{
 			Start();
 			Tap("MessengerIcon");
+			Tap("MessengerEntry", 2);
 			Open("SettingsIcon");
 			Tap("FrenchButton");
 			Open("MessengerIcon");
