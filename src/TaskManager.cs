@@ -66,12 +66,15 @@ public class TaskManager : MonoBehaviour {
   public bool Close() {
     if (gameObject.activeSelf && isOpen) {
       Sequence seq = DOTween.Sequence();
-      // The object is deactivated only after the fade ends, so the fade stays visible.
+      // The object is deactivated only after the fade ends, so the fade stays visible, and only
+      // if the switcher was not opened again meanwhile.
       seq.Append(DOTween.To(x => {
         canvasGroup.alpha = x;
       }, 1f, 0f, 0.3f));
       seq.AppendCallback(() => {
-        gameObject.SetActive(false);
+        if (!isOpen) {
+          gameObject.SetActive(false);
+        }
       });
       FakeOS.Instance.RemoveNavBarGradientOverride("taskmanager");
       isOpen = false;

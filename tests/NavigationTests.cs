@@ -140,6 +140,11 @@ namespace LostPhone.Tests
 			Tap("ResumeTask", 1);
 			Assert.Equal("music", Current);
 			Assert.False(TaskManager.Instance.isOpen);
+			// Opened again while it fades out, it stays open.
+			Tap("TasksButton");
+			Player.Click("BackButton");
+			Tap("TasksButton");
+			Shows("TaskName: Music");
 		}
 
 		[Fact]
