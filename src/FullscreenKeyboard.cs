@@ -81,6 +81,11 @@ namespace LostPhone
 
 		public void Update()
 		{
+			// Keys are not read while the closing slide plays.
+			if (!isOpen)
+			{
+				return;
+			}
 			for (int i = 0; i < keyCodes.Length; i++)
 			{
 				if (Input.GetKeyDown(keyCodes[i]))
@@ -122,11 +127,18 @@ namespace LostPhone
 		public void Close()
 		{
 			keyboardContainer.DOAnchorPosY(-1070, 0.2f);
-			backgroundColor.DOFade(0, 0.2f);
+			// Deactivated once the fade ends, so the closing slide stays visible, unless opened
+			// again meanwhile.
+			backgroundColor.DOFade(0, 0.2f).OnComplete(() =>
+				{
+					if (!isOpen)
+					{
+						this.gameObject.SetActive(false);
+					}
+				});
 
 			FakeOS.Instance.RemoveNavBarGradientOverride("keyboard");
 			Reset();
-			this.gameObject.SetActive(false);
 			isOpen = false;
 		}
 
