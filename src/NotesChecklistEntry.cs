@@ -22,9 +22,8 @@ namespace LostPhone
         /// </summary>
         public void ToggleCheck()
         {
-            // Uses activeInHierarchy, so both flip wrongly if a parent is inactive.
-            checkboxUnchecked.SetActive(!checkboxUnchecked.activeInHierarchy);
-            checkboxChecked.SetActive(!checkboxChecked.activeInHierarchy);
+            checkboxUnchecked.SetActive(!checkboxUnchecked.activeSelf);
+            checkboxChecked.SetActive(!checkboxChecked.activeSelf);
         }
     }
 }
