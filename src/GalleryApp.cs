@@ -175,11 +175,9 @@ namespace LostPhone
 
 				GameObject entryGo = currentGrid.Spawn();
 				entryGo.GetComponent<Image>().sprite = entry.thumbnail;
-				// Copied into a local so each listener keeps its own entry.
-				CSVGalleryPicture galleryEntry = entry;
 				// A pooled thumbnail keeps its listeners, so old ones are removed first.
 				entryGo.GetComponent<Button>().onClick.RemoveAllListeners();
-				entryGo.GetComponent<Button>().onClick.AddListener(() => { OnSelectEntry(galleryEntry); });
+				entryGo.GetComponent<Button>().onClick.AddListener(() => { OnSelectEntry(entry); });
 				entryGo.transform.SetAsLastSibling();
 			}
 

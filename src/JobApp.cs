@@ -182,8 +182,7 @@ namespace LostPhone
                 // tap opening several profiles.
                 entryGo.GetComponent<Button>().onClick.RemoveAllListeners();
                 entryGo.GetComponent<Button>().onClick.AddListener(() => {
-                    CSVJobContact tmp = c;
-                    OpenDetails(tmp);
+                    OpenDetails(c);
                 });
                 entryGo.transform.SetAsLastSibling();
             }

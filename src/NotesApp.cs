@@ -164,12 +164,10 @@ namespace LostPhone
                     var instance = detailsChecklistPool.Spawn();
                     var entryComponent = instance.GetComponent<NotesChecklistEntry>();
                     entryComponent.Show(element);
-                    // Copies made per loop pass so each handler keeps its own note and element
-                    // index.
-                    var tempNote = note;
-                    var tempIndex = i;
+                    // Copied per loop pass so each handler keeps its own element index.
+                    var elementIndex = i;
                     instance.GetComponent<Button>().onClick.RemoveAllListeners();
-                    instance.GetComponent<Button>().onClick.AddListener(() => ToggleChecklistElement(tempNote, tempIndex, entryComponent));
+                    instance.GetComponent<Button>().onClick.AddListener(() => ToggleChecklistElement(note, elementIndex, entryComponent));
                     instance.transform.SetAsLastSibling();
                 }
                 detailsContentText.gameObject.SetActive(false);

@@ -29,11 +29,10 @@ public class TabWidget : MonoBehaviour {
 
   private void Start() {
     for(int i = 0; i < tabs.Length; i++) {
-      Tab t = tabs[i];
       // Copied per iteration so each closure keeps its own index instead of sharing the loop
       // variable.
-      int newI = i;
-      t.button.onClick.AddListener(() => SelectHandler(newI));
+      int tabIndex = i;
+      tabs[i].button.onClick.AddListener(() => SelectHandler(tabIndex));
     }
     // Runs without the click sound, which plays only through SelectHandler.
     Select(0);
