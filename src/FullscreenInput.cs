@@ -36,12 +36,12 @@ namespace LostPhone
 			if (hiddenText)
 			{
 				// Shows one bullet per character, leaving currentText as typed.
-				string hiddenText = string.Empty;
+				string bullets = string.Empty;
 				for (int i = 0; i < currentText.Length; i++)
 				{
-					hiddenText += "•";
+					bullets += "•";
 				}
-				targetText.text = hiddenText;
+				targetText.text = bullets;
 			}
 			else
 			{

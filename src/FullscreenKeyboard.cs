@@ -91,8 +91,8 @@ namespace LostPhone
 				if (Input.GetKeyDown(keyCodes[i]))
 				{
 					// Keys come in pairs, top row then keypad, so index 7 gives digit 3.
-					int j = Mathf.FloorToInt(i / 2.0f);
-					PressNumber(j.ToString());
+					int digit = Mathf.FloorToInt(i / 2.0f);
+					PressNumber(digit.ToString());
 				}
 			}
 			if (Input.GetKeyDown(KeyCode.Backspace))

@@ -98,7 +98,7 @@ namespace LostPhone
 			// downloaded.
 			DownloadAttachments();
 			UpdateDisplay();
-			swipeController.OnScreenChanged += new HorizontalScrollSnap.SwipeEvent(OnSwipe);
+			swipeController.OnScreenChanged += OnSwipe;
 
 			started = true;
 		}
@@ -146,7 +146,7 @@ namespace LostPhone
 			separatorsPool.UnspawnAll();
 			gridsPool.UnspawnAll();
 
-			string curentDate = string.Empty;
+			string currentDate = string.Empty;
 			GameObjectPool currentGrid = null;
 
 			// The grid stays inactive while it is rebuilt and is turned back on at the end.
@@ -159,9 +159,9 @@ namespace LostPhone
 
 				// Compares by calendar day only, so pictures with different times on the same day
 				// share one grid.
-				if (entry.downloadDateTime.ToString("dd/MM/yyyy") != curentDate)
+				if (entry.downloadDateTime.ToString("dd/MM/yyyy") != currentDate)
 				{
-					curentDate = entry.downloadDateTime.ToString("dd/MM/yyyy");
+					currentDate = entry.downloadDateTime.ToString("dd/MM/yyyy");
 					GameObject separator = separatorsPool.Spawn();
 					separator.transform.GetComponentInChildren<TextMeshProUGUI>().text = LocalizedDateFormat.GetShortTextDate(entry.downloadDateTime);
 					separator.transform.SetAsLastSibling();

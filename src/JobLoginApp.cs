@@ -123,20 +123,20 @@ namespace LostPhone
                 // Picks 3 contacts: first ones never shown, then ones shown but never answered
                 // right, then ones already answered right. If all three lists are short, fewer
                 // than 3 appear.
-                List<CSVJobContact> unshowedContacts = contacts.FindAll(c => !c.shownInLogin && c.showAtLogin);
-                List<CSVJobContact> unshowedTrueContacts = contacts.FindAll(c => c.shownInLogin && c.neverCorrectInLogin && c.showAtLogin);
-                List<CSVJobContact> unshowedFalseContacts = contacts.FindAll(c => c.shownInLogin && !c.neverCorrectInLogin && c.showAtLogin);
+                List<CSVJobContact> unshownContacts = contacts.FindAll(c => !c.shownInLogin && c.showAtLogin);
+                List<CSVJobContact> neverCorrectContacts = contacts.FindAll(c => c.shownInLogin && c.neverCorrectInLogin && c.showAtLogin);
+                List<CSVJobContact> onceCorrectContacts = contacts.FindAll(c => c.shownInLogin && !c.neverCorrectInLogin && c.showAtLogin);
 
                 int amountToShow = 3;
 
-                contactsToShow.AddRange(unshowedContacts.PickRandom(amountToShow));
+                contactsToShow.AddRange(unshownContacts.PickRandom(amountToShow));
                 if (amountToShow - contactsToShow.Count > 0)
                 {
-                    contactsToShow.AddRange(unshowedTrueContacts.PickRandom(amountToShow - contactsToShow.Count));
+                    contactsToShow.AddRange(neverCorrectContacts.PickRandom(amountToShow - contactsToShow.Count));
                 }
                 if (amountToShow - contactsToShow.Count > 0)
                 {
-                    contactsToShow.AddRange(unshowedFalseContacts.PickRandom(amountToShow - contactsToShow.Count));
+                    contactsToShow.AddRange(onceCorrectContacts.PickRandom(amountToShow - contactsToShow.Count));
                 }
 
                 // Shuffled so the lists' order does not show which group a contact came from.

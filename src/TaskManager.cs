@@ -119,8 +119,8 @@ public class TaskManager : MonoBehaviour {
   public void RefreshList() {
     taskEntriesPool.UnspawnAll();
     foreach(TaskFamily family in taskFamilies) {
-      GameObject gameObject = taskEntriesPool.Spawn();
-      TaskEntry entry = gameObject.GetComponent<TaskEntry>();
+      GameObject entryGo = taskEntriesPool.Spawn();
+      TaskEntry entry = entryGo.GetComponent<TaskEntry>();
       entry.Show(family.GetLastApp());
       entry.resumeButton.onClick.RemoveAllListeners();
       entry.closeButton.onClick.RemoveAllListeners();
